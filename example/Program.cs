@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,6 +35,7 @@ public class Program
         Engine.scenes.Add(("Start", Menu));
         Engine.scenes.Add(("LevelSelection", Menu));
         for (int level = 1; level <= 21; level++) Engine.scenes.Add(("" + level, Level));
+        Engine.scenes.Add(("Survival", Round));
     }
 
     public static void Command(string line)
@@ -62,7 +64,7 @@ public class Program
         GameObject ball = GameObject.Find("Ball"), target = GameObject.Find(name);
         for (int frame = 0; frame <= 300; frame++)
         {
-            GameObject start = ball?.GetComponent<test>()?.start;
+            GameObject start = ball?.GetComponent<test>()?.start ?? ball?.GetComponent<Survival>()?.start;
             if (start != null && target != null)
             {
                 RotateAround hand = start.GetComponentInChildren<RotateAround>();
@@ -124,43 +126,61 @@ public class Program
         title.AddComponent<outlineChooser>();
     }
 
-    // One layout for every numbered level: four dials at the corners of a rectangle.
-    static void Level()
+    // What the levels and Survival share: a camera, the colours and buttons, the ball and its dials
+    // in two columns.
+    static void Stage(int dials, float spacing, float scale)
     {
         Make("Main Camera").AddComponent<Camera>();
         colorChooser chooser = Make("colorChooser").AddComponent<colorChooser>();
         chooser.colors = colors;
         chooser.fontMat = new Material();
         chooser.AutoStart = Make("AutoStart", 0f, 0f, null, 1f, false);
-        chooser.restart = Make("Restart", -1f, -4f, null, 1f, false);
-        chooser.Next = Make("Next", 1f, -4f, null, 1f, false);
-        chooser.restart.AddComponent<Image>();
-        chooser.Next.AddComponent<Image>();
+        (chooser.restart = Make("Restart", -1f, -4f, null, 1f, false)).AddComponent<Image>();
+        (chooser.Next = Make("Next", 1f, -4f, null, 1f, false)).AddComponent<Image>();
         GameObject ball = Make("Ball");
-        test controller = ball.AddComponent<test>();
         ball.AddComponent<Rigidbody2D>();
         ball.AddComponent<SpriteRenderer>().sprite = Art("Ball");
-        controller.all = Make("all");
-        for (int i = 0; i < 4; i++) Dial("Clock" + (i + 1), i % 2 == 0 ? -1.5f : 1.5f, i < 2 ? 2.5f : -2.5f, controller.all.transform, 1f);
-        controller.WinPage = Make("WinPage", 0f, 0f, null, 0f);
-        controller.CompleteText = Make("CompleteText", 0f, 1f, controller.WinPage.transform);
-        controller.CompletedWithoutStar = Make("CompletedWithoutStar", 0f, 0f, null, 0f);
-        controller.CompletedWithoutStartext = Make("CompletedWithoutStartext", 0f, 1f, controller.CompletedWithoutStar.transform);
-        controller.RetryForStar = Make("RetryForStar", 0f, -1f, controller.CompletedWithoutStar.transform);
-        controller.Next = chooser.Next;
-        controller.Restart = chooser.restart;
-        controller.failmassage = Make("failmassage", 0f, 1f, null, 1f, false);
-        controller.LevelNum = Make("LevelNum", -2f, 4.5f);
-        controller.StarTimeText = Make("StarTimeText", 2f, 4.5f);
-        foreach (GameObject text in new[] { controller.CompleteText, controller.CompletedWithoutStartext, controller.failmassage, controller.LevelNum, controller.StarTimeText })
-            text.AddComponent<Text>();
-        controller.Star = Make("Star", 1.2f, 4.5f);
-        controller.particles = Make("particles");
-        controller.particles.AddComponent<ParticleSystem>();
-        controller.bg = Art("bg");
-        controller.pin = Art("pin");
-        controller.starTime = 10f;
-        controller.failMassages = failMassages;
+        Transform all = Make("all").transform;
+        for (int i = 0; i < dials; i++) Dial("Clock" + (i + 1), i % 2 == 0 ? -1.5f : 1.5f, spacing * ((dials / 2 - 1) / 2f - i / 2), all, scale);
+        Make("failmassage", 0f, 1f, null, 1f, false).AddComponent<Text>();
+        Make("particles").AddComponent<ParticleSystem>();
+    }
+
+    // One layout for every numbered level: four dials at the corners of a rectangle.
+    static void Level()
+    {
+        Stage(4, 5f, 1f);
+        GameObject winPage = Make("WinPage", 0f, 0f, null, 0f), without = Make("CompletedWithoutStar", 0f, 0f, null, 0f);
+        Texts(Make("CompleteText", 0f, 1f, winPage.transform), Make("CompletedWithoutStartext", 0f, 1f, without.transform), Make("LevelNum", -2f, 4.5f), Make("StarTimeText", 2f, 4.5f));
+        Make("RetryForStar", 0f, -1f, without.transform);
+        Make("Star", 1.2f, 4.5f);
+        Wire(GameObject.Find("Ball").AddComponent<test>()).starTime = 10f;
+    }
+
+    // Twelve dials at scale 0, of which the round brings ten in.
+    static void Round()
+    {
+        Stage(12, 1.5f, 0f);
+        Make("WinPage", 0f, 0f, null, 0f);
+        Texts(Make("ScoreNum", -2f, 4.5f), Make("Highscore", 2f, 4.5f));
+        Make("Crown", 1.2f, 4.5f);
+        Wire(GameObject.Find("Ball").AddComponent<Survival>()).Scale = new[] { 0.8f, 1f, 1.2f };
+    }
+
+    static void Texts(params GameObject[] objects)
+    {
+        foreach (GameObject o in objects) o.AddComponent<Text>();
+    }
+
+    // Points the controller's fields at what the scene holds under their names: its objects, blank
+    // art and the fail messages.
+    static T Wire<T>(T controller) where T : MonoBehaviour
+    {
+        foreach (FieldInfo field in typeof(T).GetFields())
+            if (field.FieldType == typeof(GameObject)) field.SetValue(controller, Engine.objects.FirstOrDefault(o => o.name == field.Name));
+            else if (field.FieldType == typeof(Sprite)) field.SetValue(controller, Art(field.Name));
+            else if (field.FieldType == typeof(string[])) field.SetValue(controller, failMassages);
+        return controller;
     }
 
     // A dial: its hand, tagged GotHit, turns and carries the white pin, hidden until the ball

@@ -8,11 +8,11 @@ using Xunit;
 
 // Each test starts the example from the splash with no saved progress, and drives it with the
 // start command's own commands.
-public class LevelTests
+public class JobTests
 {
     protected readonly StringWriter output = new StringWriter();
 
-    public LevelTests()
+    public JobTests()
     {
         System.Console.SetOut(output);
         Engine.Reset();
@@ -146,5 +146,27 @@ public class LevelTests
         Assert.Equal("LevelSelection", Application.loadedLevelName);
         Assert.Equal(0.7f, GameObject.Find("Sound").GetComponent<AudioSource>().volume);
         Assert.NotNull(GameObject.Find("Google"));
+    }
+
+    [Fact]
+    public void SurvivalCountsLandingsAndTheNextRoundShowsTheHighScore()
+    {
+        Run("load Survival", "wait 0.1");
+        Survival round = GameObject.Find("Ball").GetComponent<Survival>();
+        System.Func<GameObject[]> inPlay = () => GameObject.FindGameObjectsWithTag("Checked").Where(d => d.transform.localScale.x > 0f).ToArray();
+        Assert.Equal(10, inPlay().Length);
+        Assert.False(round.Highscore.activeSelf);
+        GameObject from = round.start, to = inPlay().Where(d => d != from).OrderBy(d => System.Math.Abs(d.transform.position.x - from.transform.position.x) + System.Math.Abs(d.transform.position.y - from.transform.position.y)).First();
+        Run("aim " + to.name, "shoot", "wait 1");
+        Assert.Equal("1", round.ScoreNum.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Bgwhite", from.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(10, inPlay().Length);
+        Miss(round.start);
+        Assert.False(round.all.activeSelf);
+        Assert.True(round.Restart.activeSelf);
+        Assert.Contains(round.failmassage.GetComponent<UnityEngine.UI.Text>().text, round.failMassages);
+        Assert.Equal(1, PlayerPrefs.GetInt("HighScore"));
+        Run("restart", "wait 0.1");
+        Assert.Equal("1", GameObject.Find("Highscore").GetComponent<UnityEngine.UI.Text>().text);
     }
 }
