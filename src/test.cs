@@ -283,8 +283,9 @@ public class test : MonoBehaviour
 
     public void OnNext()
     {
-        // Scene names must parse as integers. Level 20 moves on to 21 only when numofstar is 15 or
-        // more; otherwise it returns to level selection.
+        // Scene names must parse as integers. Level 20 moves on to 21 only when the saved NumOfStar
+        // is 15 or more; otherwise it returns to level selection.
+        numofstar = PlayerPrefs.GetInt("NumOfStar");
         if (Application.loadedLevelName == "20" && numofstar >= 15)
         {
             Application.LoadLevel("" + (int.Parse(Application.loadedLevelName) + 1));

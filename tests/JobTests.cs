@@ -169,4 +169,15 @@ public class JobTests
         Run("restart", "wait 0.1");
         Assert.Equal("1", GameObject.Find("Highscore").GetComponent<UnityEngine.UI.Text>().text);
     }
+
+    [Fact]
+    public void NextFromLevel20NeedsFifteenSavedStars()
+    {
+        Run("pref 20startaken 1", "pref NumOfStar 15", "load 20", "wait 0.1");
+        Clear();
+        Run("next");
+        Assert.Equal("21", Application.loadedLevelName);
+        Run("pref NumOfStar 14", "load 20", "wait 0.1", "next");
+        Assert.Equal("LevelSelection", Application.loadedLevelName);
+    }
 }
