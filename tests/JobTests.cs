@@ -177,6 +177,8 @@ public class JobTests
         Clear();
         Run("next");
         Assert.Equal("21", Application.loadedLevelName);
+        Run("next");
+        Assert.Contains("scene 22 is not in the build", output.ToString());
         Run("pref NumOfStar 14", "load 20", "wait 0.1", "next");
         Assert.Equal("LevelSelection", Application.loadedLevelName);
     }
