@@ -45,7 +45,7 @@ public class Program
         switch (word.Length == 0 ? line : word[0])
         {
             case "wait": Engine.Run(float.Parse(word[1])); break;
-            case "aim": Aim(word[1]); break;
+            case "aim": Aim(ball, word[1]); break;
             case "shoot": ball?.SendMessage("shoot"); break;
             case "restart": case "home": case "next": ball?.SendMessage("On" + char.ToUpper(word[0][0]) + word[0].Substring(1)); break;
             case "escape": Input.held.Add(KeyCode.Escape); Engine.Frame(); Input.held.Clear(); break;
@@ -59,9 +59,9 @@ public class Program
 
     // Stands in for the player's timing of a tap: runs frames until the white pin of the dial the
     // ball sits on points at the object, within half a frame's turn, for 5 s at most.
-    static void Aim(string name)
+    static void Aim(GameObject ball, string name)
     {
-        GameObject ball = GameObject.Find("Ball"), target = GameObject.Find(name);
+        GameObject target = GameObject.Find(name);
         for (int frame = 0; frame <= 300; frame++)
         {
             GameObject start = ball?.GetComponent<test>()?.start ?? ball?.GetComponent<Survival>()?.start;
@@ -88,13 +88,12 @@ public class Program
         {
             Vector3 position = o.transform.position;
             string line = $"{o.name} {position.x:F2} {position.y:F2} {o.transform.localScale.x:F2}";
-            if (o.GetComponent<Text>() != null) line += " \"" + o.GetComponent<Text>().text + "\"";
-            if (o.GetComponent<SpriteRenderer>() != null)
-                line += o.GetComponent<SpriteRenderer>().enabled ? " sprite " + o.GetComponent<SpriteRenderer>().sprite?.name : " hidden";
-            if (o.GetComponent<Camera>() != null) line += " background " + Rgb(o.GetComponent<Camera>().backgroundColor);
-            if (o.GetComponent<Image>() != null) line += " colour " + Rgb(o.GetComponent<Image>().color);
-            if (o.GetComponent<Outline>() != null) line += " outline " + Rgb(o.GetComponent<Outline>().effectColor);
-            if (o.GetComponent<BoxCollider2D>() != null && !o.GetComponent<BoxCollider2D>().enabled) line += " off";
+            if (o.GetComponent<Text>() is Text text) line += " \"" + text.text + "\"";
+            if (o.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) line += sprite.enabled ? " sprite " + sprite.sprite?.name : " hidden";
+            if (o.GetComponent<Camera>() is Camera camera) line += " background " + Rgb(camera.backgroundColor);
+            if (o.GetComponent<Image>() is Image image) line += " colour " + Rgb(image.color);
+            if (o.GetComponent<Outline>() is Outline outline) line += " outline " + Rgb(outline.effectColor);
+            if (o.GetComponent<BoxCollider2D>() is BoxCollider2D box && !box.enabled) line += " off";
             Console.WriteLine(line);
         }
     }

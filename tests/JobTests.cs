@@ -10,7 +10,7 @@ using Xunit;
 // start command's own commands.
 public class JobTests
 {
-    protected readonly StringWriter output = new StringWriter();
+    private readonly StringWriter output = new StringWriter();
 
     public JobTests()
     {
@@ -22,22 +22,22 @@ public class JobTests
         Engine.Frame();
     }
 
-    protected static void Run(params string[] commands)
+    private static void Run(params string[] commands)
     {
         foreach (string command in commands) Program.Command(command);
     }
 
-    protected static test Level => GameObject.Find("Ball").GetComponent<test>();
+    private static test Level => GameObject.Find("Ball").GetComponent<test>();
 
     // Shoots from the dial the ball sits on to every other dial still in play.
-    protected static void Clear()
+    private static void Clear()
     {
         foreach (GameObject dial in GameObject.FindGameObjectsWithTag("Clocks").Where(d => d != Level.start).ToList())
             Run("aim " + dial.name, "shoot", "wait 0.6");
     }
 
     // Turns the white pin straight out to the nearer side of the screen and shoots.
-    protected static void Miss(GameObject start)
+    private static void Miss(GameObject start)
     {
         start.GetComponentInChildren<RotateAround>().transform.rotation = Quaternion.Euler(0f, 0f, start.transform.position.x < 0 ? 90f : -90f);
         Run("shoot", "wait 1");
