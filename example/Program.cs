@@ -18,8 +18,7 @@ public class Program
     static void Main()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Scenes();
-        Application.LoadLevel("Logo");
+        Boot();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -28,8 +27,16 @@ public class Program
         }
     }
 
+    // Loads the first scene and runs its first frame, as the engine does before any tap.
+    public static void Boot()
+    {
+        Scenes();
+        Application.LoadLevel("Logo");
+        Engine.Frame();
+    }
+
     // The scenes in build order.
-    public static void Scenes()
+    static void Scenes()
     {
         Engine.scenes.Add(("Logo", Logo));
         Engine.scenes.Add(("Start", Menu));

@@ -17,9 +17,7 @@ public class JobTests
         System.Console.SetOut(output);
         Engine.Reset();
         PlayerPrefs.DeleteAll();
-        Program.Scenes();
-        Application.LoadLevel("Logo");
-        Engine.Frame();
+        Program.Boot();
     }
 
     private static void Run(params string[] commands)
