@@ -21,11 +21,11 @@ public class Survival : MonoBehaviour {
     public Sprite Bgwhite;
     
     int collisionCount;
-    int tempnum;
+    int clockIndex;
 int score;
     int Homefull;
-    GameObject[] temp;
-    GameObject[] temp1;
+    GameObject[] clocks;
+    GameObject[] chosenClocks;
     public static bool Iswin;
     public string[] failMassages;
     public float starTime;
@@ -45,39 +45,39 @@ int score;
         else
             Highscore.GetComponent<Text>().text=string.Empty+score;
         isShoot = true;
-		temp1 = new GameObject[10];
+		chosenClocks = new GameObject[10];
 		int a=0;
 		// Chosen clocks are retagged "Checked" so the same clock is never picked twice, and
 		// shoot() tags them back to "Clocks" to return them to the pool.
-		temp = GameObject.FindGameObjectsWithTag("Clocks");
-		tempnum = Random.Range (0, temp.Length);
+		clocks = GameObject.FindGameObjectsWithTag("Clocks");
+		clockIndex = Random.Range (0, clocks.Length);
 		// At least ten "Clocks"-tagged objects are needed, or this loop never exits.
 		while(a<=9)
 		{
-			tempnum = Random.Range (0, temp.Length);
-			if(temp[tempnum].tag=="Clocks")
+			clockIndex = Random.Range (0, clocks.Length);
+			if(clocks[clockIndex].tag=="Clocks")
 			{
-				temp[tempnum].SetActive(true);
+				clocks[clockIndex].SetActive(true);
 
 
-				temp[tempnum].tag = "Checked";
-				temp[tempnum].transform.localScale=Vector3.one*Scale[Random.Range(0, Scale.Length)];
-				temp1[a] = temp[tempnum];
+				clocks[clockIndex].tag = "Checked";
+				clocks[clockIndex].transform.localScale=Vector3.one*Scale[Random.Range(0, Scale.Length)];
+				chosenClocks[a] = clocks[clockIndex];
 				a++;
 			}
 		}
 		// The collider on the starting clock is turned off, so it cannot count as a hit while the
 		// ball sits on it.
-		tempnum = Random.Range (0, temp1.Length);
-		temp1 [tempnum].GetComponent<SpriteRenderer> ().sprite=bg;
-        temp1 [tempnum].GetComponentInChildren<RotateAround>().whitepin.GetComponent<SpriteRenderer>().enabled = true;
-        temp1 [tempnum].GetComponentInChildren<BoxCollider2D>().enabled = false;
-		transform.position = temp1 [tempnum].transform.position;
-		start = temp1 [tempnum];
+		clockIndex = Random.Range (0, chosenClocks.Length);
+		chosenClocks [clockIndex].GetComponent<SpriteRenderer> ().sprite=bg;
+        chosenClocks [clockIndex].GetComponentInChildren<RotateAround>().whitepin.GetComponent<SpriteRenderer>().enabled = true;
+        chosenClocks [clockIndex].GetComponentInChildren<BoxCollider2D>().enabled = false;
+		transform.position = chosenClocks [clockIndex].transform.position;
+		start = chosenClocks [clockIndex];
 
             // Only the sign changes: randomdirection 1 spins at -250, anything else at +250.
-            if(temp1 [tempnum].GetComponentInChildren<RotateAround>().randomdirection==1) { temp1 [tempnum].GetComponentInChildren<RotateAround>().speedFactor = -250; speedFactor=-250; }
-else { temp1 [tempnum].GetComponentInChildren<RotateAround>().speedFactor = 250; speedFactor=250; }
+            if(chosenClocks [clockIndex].GetComponentInChildren<RotateAround>().randomdirection==1) { chosenClocks [clockIndex].GetComponentInChildren<RotateAround>().speedFactor = -250; speedFactor=-250; }
+else { chosenClocks [clockIndex].GetComponentInChildren<RotateAround>().speedFactor = 250; speedFactor=250; }
         }
 	void Update () {
             if(Input.GetKey(KeyCode.Escape)){
@@ -130,15 +130,15 @@ else { coll.gameObject.GetComponent<RotateAround>().speedFactor = 250; speedFact
 			int a=0;
 			while(a!=1)
 			{
-			 tempnum = Random.Range(0, temp.Length);
-			if(temp[tempnum].tag=="Clocks")
+			 clockIndex = Random.Range(0, clocks.Length);
+			if(clocks[clockIndex].tag=="Clocks")
 			{
-				temp[tempnum].SetActive(true);
-				temp[tempnum].tag = "Checked";
-				iTween.ScaleTo(temp[tempnum],Vector3.one*Scale[Random.Range(0, Scale.Length)],0.5f);
+				clocks[clockIndex].SetActive(true);
+				clocks[clockIndex].tag = "Checked";
+				iTween.ScaleTo(clocks[clockIndex],Vector3.one*Scale[Random.Range(0, Scale.Length)],0.5f);
 
-				temp1[a] = temp[tempnum];
-					temp[tempnum].GetComponentInChildren<BoxCollider2D>().enabled = true;
+				chosenClocks[a] = clocks[clockIndex];
+					clocks[clockIndex].GetComponentInChildren<BoxCollider2D>().enabled = true;
 				a++;
 				
 			}

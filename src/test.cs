@@ -28,11 +28,11 @@ public class test : MonoBehaviour
     public Sprite pin;
     public static bool isLose = false;
     private int collisionCount;
-    private int tempnum;
+    private int clockIndex;
 
     private int Homefull;
 
-    GameObject[] temp;
+    GameObject[] clocks;
     public static bool Iswin;
     public string[] failMassages;
     public float starTime;
@@ -59,26 +59,26 @@ public class test : MonoBehaviour
         Iswin = false;
         // Every object tagged Clocks is a dial; the level is cleared once the piece has entered
         // all but the starting one.
-        temp = GameObject.FindGameObjectsWithTag("Clocks");
+        clocks = GameObject.FindGameObjectsWithTag("Clocks");
         // The starting dial is picked at random on each load; with no Clocks-tagged objects the
         // indexing below throws.
-        tempnum = Random.Range(0, temp.Length);
+        clockIndex = Random.Range(0, clocks.Length);
 
-        temp[tempnum].GetComponent<SpriteRenderer>().sprite = bg;
-        temp[tempnum].GetComponentInChildren<RotateAround>().whitepin.GetComponent<SpriteRenderer>().enabled = true;
-        temp[tempnum].GetComponentInChildren<BoxCollider2D>().enabled = false;
-        transform.position = temp[tempnum].transform.position;
-        start = temp[tempnum];
+        clocks[clockIndex].GetComponent<SpriteRenderer>().sprite = bg;
+        clocks[clockIndex].GetComponentInChildren<RotateAround>().whitepin.GetComponent<SpriteRenderer>().enabled = true;
+        clocks[clockIndex].GetComponentInChildren<BoxCollider2D>().enabled = false;
+        transform.position = clocks[clockIndex].transform.position;
+        start = clocks[clockIndex];
         // The piece copies the dial's spin: randomdirection 1 gives -200, any other value gives
         // +200.
-        if (temp[tempnum].GetComponentInChildren<RotateAround>().randomdirection == 1)
+        if (clocks[clockIndex].GetComponentInChildren<RotateAround>().randomdirection == 1)
         {
-            temp[tempnum].GetComponentInChildren<RotateAround>().speedFactor = -200f;
+            clocks[clockIndex].GetComponentInChildren<RotateAround>().speedFactor = -200f;
             speedFactor = -200f;
         }
         else
         {
-            temp[tempnum].GetComponentInChildren<RotateAround>().speedFactor = 200f;
+            clocks[clockIndex].GetComponentInChildren<RotateAround>().speedFactor = 200f;
             speedFactor = 200f;
         }
 
@@ -117,7 +117,7 @@ public class test : MonoBehaviour
         }
         // The three win branches never overlap: star earned now, cleared too late, or star already
         // saved. Resetting collisionCount to 0 makes the chosen branch fire only once.
-        if (collisionCount == temp.Length - 1 && starTime > 0 && !starTaken)
+        if (collisionCount == clocks.Length - 1 && starTime > 0 && !starTaken)
         {
             PlayerPrefs.SetInt(Application.loadedLevelName + "startaken", 1);
             PlayerPrefs.SetInt(Application.loadedLevelName + "passed", 1);
@@ -137,7 +137,7 @@ public class test : MonoBehaviour
             Next.SetActive(true);
             Iswin = true;
         }
-        else if (collisionCount == temp.Length - 1 && starTime <= 0 && !starTaken)
+        else if (collisionCount == clocks.Length - 1 && starTime <= 0 && !starTaken)
         {
             PlayerPrefs.SetInt(Application.loadedLevelName + "passed", 1);
             iTween.ScaleTo(CompletedWithoutStar, Vector3.one, 1f);
@@ -148,7 +148,7 @@ public class test : MonoBehaviour
             Next.SetActive(true);
 
         }
-        else if (collisionCount == temp.Length - 1 && starTaken)
+        else if (collisionCount == clocks.Length - 1 && starTaken)
         {
             PlayerPrefs.SetInt(Application.loadedLevelName + "passed", 1);
             iTween.ScaleTo(CompletedWithoutStar, Vector3.one, 1f);
