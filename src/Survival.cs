@@ -22,7 +22,7 @@ public class Survival : MonoBehaviour {
     
     int collisionCount;
     int clockIndex;
-int score;
+int bestScore;
     int Homefull;
     GameObject[] clocks;
     GameObject[] chosenClocks;
@@ -35,15 +35,15 @@ int score;
     void Start () {
 	    Homefull = PlayerPrefs.GetInt("HomeFull");
         isLose = false;
-        // This holds the saved best score; the score for the current round is collisionCount.
-        score = PlayerPrefs.GetInt("HighScore");
-        if(score==0)
+        // The score for the current round is collisionCount.
+        bestScore = PlayerPrefs.GetInt("HighScore");
+        if(bestScore==0)
         {
             Crown.SetActive(false);
             Highscore.SetActive(false);
         }
         else
-            Highscore.GetComponent<Text>().text=string.Empty+score;
+            Highscore.GetComponent<Text>().text=string.Empty+bestScore;
         isShoot = true;
 		chosenClocks = new GameObject[10];
 		int a=0;
@@ -98,7 +98,7 @@ else { chosenClocks [clockIndex].GetComponentInChildren<RotateAround>().speedFac
                 isLose = true;
                 failmassage.SetActive(true);
                 failmassage.GetComponent<Text>().text=string.Empty+failMassages[Random.Range(0,failMassages.Length)];
-                if(collisionCount>score)
+                if(collisionCount>bestScore)
                 PlayerPrefs.SetInt("HighScore",collisionCount);
             }
         }
@@ -110,7 +110,7 @@ else { chosenClocks [clockIndex].GetComponentInChildren<RotateAround>().speedFac
         {
             collisionCount++;
             ScoreNum.GetComponent<Text>().text=string.Empty+collisionCount;
-        if(score<collisionCount)
+        if(bestScore<collisionCount)
         {
                 Highscore.GetComponent<Text>().text=string.Empty+collisionCount;
         }
